@@ -1,0 +1,48 @@
+using UnityEngine;
+
+namespace Analytics {
+  public class MonoSingleton<T> : MonoBehaviour
+      where T : MonoBehaviour {
+    #region Static Properties
+
+    static T s_Instance;  // The instance of this class
+    /// <summary>
+    /// Once set, this flag is never cleared.
+    /// </summary>
+    static bool s_IsDestroyed;
+
+    public static T Instance {
+      get {
+        // After any instance is destroyed, Instance returns null for the rest of the run, so
+        // callers must check for null.
+        if (MonoSingleton<T>.s_IsDestroyed) {
+          return (T)null;
+        }
+
+        // Lookup order is the cached instance, then one found in the scene, then a new GameObject
+        // that survives scene loads.
+        if (MonoSingleton<T>.s_Instance == null) {
+          MonoSingleton<T>.s_Instance = FindObjectOfType(typeof(T)) as T;
+          if (MonoSingleton<T>.s_Instance == null) {
+            var singleton = new GameObject(typeof(T).Name);
+            DontDestroyOnLoad(singleton);
+            MonoSingleton<T>.s_Instance = singleton.AddComponent(typeof(T)) as T;
+          }
+        }
+        return MonoSingleton<T>.s_Instance;
+      }
+    }
+    
+    #endregion
+
+    protected virtual void OnDestroy() {
+      if (MonoSingleton<T>.s_Instance) {
+        // This destroys the cached component, which need not be the one being destroyed.
+        Destroy(MonoSingleton<T>.s_Instance);
+      }
+
+      MonoSingleton<T>.s_Instance = null;
+      MonoSingleton<T>.s_IsDestroyed = true;
+    }
+  }
+}
