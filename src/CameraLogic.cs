@@ -88,7 +88,7 @@ public class CameraLogic: MonoBehaviourSingleton<CameraLogic>
 
 		// Dragging needs isTouch set, while auto-rotation in Update needs it clear, so the two
 		// never run for the same car state.
-		if (gamelogic.carBrinenex == null || (gamelogic.carBrinenex != null && gamelogic.carBrinenex.selectedDirt == null && gamelogic.carBrinenex.isTouch))
+		if (gamelogic.carEcc == null || (gamelogic.carEcc != null && gamelogic.carEcc.selectedDirt == null && gamelogic.carEcc.isTouch))
 		{
 			rotationAmount += Mathf.Abs(currentPosition.x - previousPosition.x) +
 							  Mathf.Abs(currentPosition.y - previousPosition.y);
@@ -229,7 +229,7 @@ public class CameraLogic: MonoBehaviourSingleton<CameraLogic>
 			// animation and no touch on the car.
 			if (MonoBehaviourSingleton<PersistenceData>.Instance.SaveData.CameraRotate && MonoBehaviourSingleton<PersistenceData>.Instance.SaveData.isTutorialCompleted && isZoomingToGroup == false)
 			{
-				if (gamelogic.carBrinenex == null || (gamelogic.carBrinenex != null && gamelogic.carBrinenex.selectedDirt == null && !gamelogic.carBrinenex.isTouch))
+				if (gamelogic.carEcc == null || (gamelogic.carEcc != null && gamelogic.carEcc.selectedDirt == null && !gamelogic.carEcc.isTouch))
 				{
 					// Автовращение камеры
 					if (idleTimer <= 0.0f || forceAutoRotate)

@@ -1,0 +1,8 @@
+public class AdsManager
+{
+	public enum ADS_TYPE
+	{
+		INTERSTITIAL,
+		REWARDED
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarDataPresetEcc : ScriptableObject
+{
+	public Sprite carSprite;
+}

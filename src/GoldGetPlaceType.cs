@@ -1,0 +1,5 @@
+public enum GoldGetPlaceType
+{
+	InApp,
+	Ads
+}

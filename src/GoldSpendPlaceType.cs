@@ -1,0 +1,5 @@
+public enum GoldSpendPlaceType
+{
+	Tools,
+	Parking
+}

@@ -1,0 +1,5 @@
+public enum MoneyGetPlaceType
+{
+	CarSell,
+	Ads
+}

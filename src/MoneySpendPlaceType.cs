@@ -1,0 +1,5 @@
+public enum MoneySpendPlaceType
+{
+	Tools,
+	Parking
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MonoBehaviourSingleton<T> : Analytics.MonoSingleton<T> where T : MonoBehaviour
+{
+}

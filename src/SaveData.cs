@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SaveData
+{
+	public bool CameraRotate = true;
+	public bool isTutorialCompleted = false;
+}

@@ -1,0 +1,5 @@
+public enum SellCarType
+{
+	Market,
+	Scrap
+}

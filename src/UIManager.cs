@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIManager : MonoBehaviourSingleton<UIManager>
+{
+	public GameObject MapBuyPopupUI;
+}
