@@ -37,6 +37,7 @@ namespace Tests
 			EngineHost.platform = RuntimePlatform.LinuxPlayer;
 			EngineHost.mouseButton = false;
 			EngineHost.touches.Clear();
+			UICamera.hoveredObject = null;
 			EngineHost.Frame();
 		}
 
