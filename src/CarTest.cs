@@ -247,12 +247,13 @@ public class CarTest : MonoBehaviour
 		mCamera.LookAt(mPivot);
 
 		// eulerAngles.x below 180 means looking down; the pitch step is allowed only while the
-		// predicted angle stays inside mMinAngleVert..mMaxAngleVert.
+		// predicted angle stays inside mMinAngleVert..mMaxAngleVert. Looking up, it reads past 180,
+		// so it is taken less a turn against the negative lower limit.
 		if (mCamera.eulerAngles.x < 180f && nextAngle < mMaxAngleVert)
 		{
 			mCamera.RotateAround(mPivot.position, mPivot.right, deltaY * mRotationSpeed);
 		}
-		else if (mCamera.eulerAngles.x > 180f && nextAngle > mMinAngleVert)
+		else if (mCamera.eulerAngles.x > 180f && nextAngle - 360f > mMinAngleVert)
 		{
 			mCamera.RotateAround(mPivot.position, mPivot.right, deltaY * mRotationSpeed);
 		}
