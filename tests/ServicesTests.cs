@@ -5,36 +5,20 @@ using UnityEngine.UI;
 using Xunit;
 using static MainScene;
 using static UnityEngine.RuntimePlatform;
-using B = HardwareButtonService;
-using E = UnityEngine.EngineHost;
-using F = MonoBehaviourSingleton<FlurryLogic>;
 using static Helper;
 using static UnityEngine.Screen;
-using O = UnityEngine.ScreenOrientation;
 
 namespace Tests
 {
-	public class ServicesTests : SceneTest
+	// Runs before any test builds the main scene, whose FlurryLogic a scene load destroys.
+	public class AnalyticsTests : SceneTest
 	{
-		static B Back() { var s = Add<B>("Back"); B.RemoveListener(); return s; }
-
-		static void Escape() { E.keysDown.Add(KeyCode.Escape); E.Frame(); }
-
-		static Text Fps(float interval, params float[] dts)
-		{
-			var t = Add<Text>("FPS");
-			t.gameObject.AddComponent<FPS>().updateInterval = interval;
-			foreach (float dt in dts)
-				E.Frame(dt);
-			return t;
-		}
-
 		// The registered FlurryLogic: made by Instance, DontDestroyOnLoad.
 		[Fact]
 		public void AnalyticsOneSessionEachEvent()
 		{
-			E.platform = Android;
-			var l = F.Instance;
+			EngineHost.platform = Android;
+			var l = MonoBehaviourSingleton<FlurryLogic>.Instance;
 			Assert.Empty(Logged(l.Init));
 			var f = Flurry.Instance;
 			Assert.Equal("YOUR_ANDROID_FLURRY_API_KEY", f.SessionKey);
@@ -59,35 +43,59 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DuplicateFlurryLogicStartsNothing()
+		{
+			var l = MonoBehaviourSingleton<FlurryLogic>.Instance;
+			Assert.DoesNotContain("Init", Logged(() => l.gameObject.AddComponent<FlurryLogic>()));
+			Assert.Same(l, MonoBehaviourSingleton<FlurryLogic>.Instance);
+		}
+	}
+
+	public class ServicesTests : SceneTest
+	{
+		static HardwareButtonService Back() { var s = Add<HardwareButtonService>("Back"); HardwareButtonService.RemoveListener(); return s; }
+
+		static void Escape() { EngineHost.keysDown.Add(KeyCode.Escape); EngineHost.Frame(); }
+
+		static Text Fps(float interval, params float[] dts)
+		{
+			var t = Add<Text>("FPS");
+			t.gameObject.AddComponent<FPS>().updateInterval = interval;
+			foreach (float dt in dts)
+				EngineHost.Frame(dt);
+			return t;
+		}
+
+		[Fact]
 		public void AutorotationLandscapeThenAuto()
 		{
-			foreach (var o in new[] { O.Unknown, O.Portrait })
+			foreach (var o in new[] { ScreenOrientation.Unknown, ScreenOrientation.Portrait })
 			{
-				E.orientation = o;
+				EngineHost.orientation = o;
 				autorotateToPortrait = autorotateToPortraitUpsideDown = true;
 				autorotateToLandscapeLeft = autorotateToLandscapeRight = false;
 				Add<RenridexAutorotation>("R");
-				E.Frames(2, 0.06f);
+				EngineHost.Frames(2, 0.06f);
 				Assert.True(autorotateToPortrait);
-				E.Frames(2, 0.06f);
-				bool k = o != O.Unknown;
+				EngineHost.Frames(2, 0.06f);
+				bool k = o != ScreenOrientation.Unknown;
 				Assert.Equal((!k, !k, k, k, o), (autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight, orientation));
-				E.Frame(0.06f);
-				Assert.Equal(O.AutoRotation, orientation);
+				EngineHost.Frame(0.06f);
+				Assert.Equal(ScreenOrientation.AutoRotation, orientation);
 			}
-			E.orientation = O.LandscapeLeft;
+			EngineHost.orientation = ScreenOrientation.LandscapeLeft;
 		}
 
 		[Fact]
 		public void BackCallsLastListenerDuplicateGoes()
 		{
-			B s = Back();
+			HardwareButtonService s = Back();
 			string c = "";
-			B.AddListener(() => c += "a");
-			B.AddListener(() => c += "b");
+			HardwareButtonService.AddListener(() => c += "a");
+			HardwareButtonService.AddListener(() => c += "b");
 			Escape();
-			Assert.False(Add<B>("Second"));
-			Assert.Same(s, B.Instance);
+			Assert.False(Add<HardwareButtonService>("Second"));
+			Assert.Same(s, HardwareButtonService.Instance);
 			Escape();
 			Assert.Equal("bb", c);
 		}
@@ -99,31 +107,23 @@ namespace Tests
 			string c = "";
 			System.Action a = () => c += "a", b = () => c += "b";
 			Back().OnBackWhileEmptyListeners = () => c += "e";
-			B.AddListener(a);
-			B.AddListener(b);
-			B.AddListener(a);
+			HardwareButtonService.AddListener(a);
+			HardwareButtonService.AddListener(b);
+			HardwareButtonService.AddListener(a);
 			Escape();
-			B.RemoveListener(b);
+			HardwareButtonService.RemoveListener(b);
 			Escape();
-			B.RemoveListener();
+			HardwareButtonService.RemoveListener();
 			Escape();
 
 			var p = MonoBehaviourSingleton<PersistenceData>.Instance;
 			var d = p.SaveData;
 			p.SaveData = new SaveData();
 			Escape();
-			B.AddListener(a);
+			HardwareButtonService.AddListener(a);
 			Escape();
 			p.SaveData = d;
 			Assert.Equal("bae", c);
-		}
-
-		[Fact]
-		public void DuplicateFlurryLogicStartsNothing()
-		{
-			var l = F.Instance;
-			Assert.DoesNotContain("Init", Logged(() => l.gameObject.AddComponent<FlurryLogic>()));
-			Assert.Same(l, F.Instance);
 		}
 
 		[Fact]
@@ -141,10 +141,10 @@ namespace Tests
 			c.Txt = Add<UILabel>("L");
 			Text t = Fps(0.5f, 3 / 32f, 3 / 32f);
 			Assert.Null(c.Txt.text);
-			E.Frame(3 / 32f);
+			EngineHost.Frame(3 / 32f);
 			Assert.Equal("10", c.Txt.text);
 			Assert.Null(t.text);
-			E.Frames(7, 1 / 32f);
+			EngineHost.Frames(7, 1 / 32f);
 			Assert.Matches(@"^25\.60 FPS\nTime: \d+:\d\d$", t.text);
 		}
 
@@ -160,7 +160,7 @@ namespace Tests
 
 			Assert.Equal("E,E,D,D,W,W,,", string.Concat(new[] { OSXEditor, WindowsEditor, OSXPlayer, WindowsPlayer, WP8Player, WSAPlayerARM, Android }.Select(p =>
 			{
-				E.platform = p;
+				EngineHost.platform = p;
 				return (IsEditor() ? "E" : "") + (IsDesktop() ? "D" : "") + (IsWindowsPhone() ? "W" : "") + ",";
 			})));
 		}
