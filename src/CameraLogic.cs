@@ -26,7 +26,6 @@ public class CameraLogic: MonoBehaviourSingleton<CameraLogic>
 	private float maxAutoRotationSpeed		= 5f;
 	public bool forceAutoRotate				= false;
 	private bool isClampMove				= true;
-	// Mended: was false, so the first zoom's end turned the clamp off though no SetClampMove asked it.
 	private bool lateClampMove				= true;
 	private float minClampMove				= 1f;
 	private float maxRotationAmount			= 10f;
