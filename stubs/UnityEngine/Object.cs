@@ -208,7 +208,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { World.coroutines.RemoveAll(c => c.owner == this && c.name == methodName); }
 
-		public void StopAllCoroutines() { World.coroutines.RemoveAll(c => c.owner == this); }
 
 		public void Invoke(string methodName, float time) { World.invokes.Add((this, methodName, Time.time + time)); }
 	}
