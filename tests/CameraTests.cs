@@ -88,6 +88,18 @@ namespace Tests
 			Assert.Equal(4 + 50 / 720f / 60 * 110, Dist, 4);
 		}
 
+		// A finger holds mouse button 0, as Unity simulates it: it drags and keeps auto-rotation off.
+		[Fact]
+		public void OneFingerTurnsOnMobile()
+		{
+			Press(false);
+			EngineHost.platform = RuntimePlatform.Android;
+			EngineHost.touches.Add(new Touch());
+			EngineHost.Frame();
+			EngineHost.touches[0] = new Touch { position = new Vector2(128, 0) };
+			Assert.InRange(Turned(() => Run(8)), 15, 18);
+		}
+
 		[Fact]
 		public void IdleOf5sStartsAutoRotation()
 		{

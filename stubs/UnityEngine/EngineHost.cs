@@ -20,14 +20,17 @@ namespace UnityEngine
 		internal static bool mouseDown, mouseUp;
 		static bool mouseWasHeld;
 
+		// As Unity simulates the mouse with touches: a finger down holds button 0 at the first touch's position.
+		internal static bool mouseHeld { get { return mouseButton || touches.Count > 0; } }
+
 		// Runs one frame of deltaTime seconds; the scroll and the keys are those of this frame only.
 		public static void Frame(float deltaTime = 1f / 60f)
 		{
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			mouseDown = mouseButton && !mouseWasHeld;
-			mouseUp = !mouseButton && mouseWasHeld;
-			mouseWasHeld = mouseButton;
+			mouseDown = mouseHeld && !mouseWasHeld;
+			mouseUp = !mouseHeld && mouseWasHeld;
+			mouseWasHeld = mouseHeld;
 			World.RunFrame();
 			mouseScrollDelta = Vector2.zero;
 			keysDown.Clear();

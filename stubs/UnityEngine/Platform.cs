@@ -27,13 +27,13 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return EngineHost.mousePosition; } }
+		public static Vector3 mousePosition { get { return EngineHost.touches.Count > 0 ? EngineHost.touches[0].position : EngineHost.mousePosition; } }
 		public static Vector2 mouseScrollDelta { get { return EngineHost.mouseScrollDelta; } }
 		public static int touchCount { get { return EngineHost.touches.Count; } }
 
 		public static Touch GetTouch(int index) { return EngineHost.touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && EngineHost.mouseButton; }
+		public static bool GetMouseButton(int button) { return button == 0 && EngineHost.mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && EngineHost.mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && EngineHost.mouseUp; }
 	}
