@@ -15,16 +15,17 @@ namespace Tests
 	public class SingletonTests : SceneTest
 	{
 		[Fact]
-		public void InstanceFindsTheScenesOneAndIsNullForGoodOnceOneIsDestroyed()
+		public void InstanceFindsTheScenesOneAgainOnceTheCachedOneIsDestroyed()
 		{
 			SceneSingleton placed = MainScene.Add<SceneSingleton>("Placed");
+			Assert.Same(placed, MonoBehaviourSingleton<SceneSingleton>.Instance);
+			Object.DestroyImmediate(MainScene.Add<SceneSingleton>("Copy"));
 			Assert.Same(placed, MonoBehaviourSingleton<SceneSingleton>.Instance);
 
 			Object.Destroy(placed.gameObject);
 			EngineHost.Frame();
-			Assert.Null(MonoBehaviourSingleton<SceneSingleton>.Instance);
-			MainScene.Add<SceneSingleton>("Another");
-			Assert.Null(MonoBehaviourSingleton<SceneSingleton>.Instance);
+			SceneSingleton another = MainScene.Add<SceneSingleton>("Another");
+			Assert.Same(another, MonoBehaviourSingleton<SceneSingleton>.Instance);
 		}
 
 		[Fact]

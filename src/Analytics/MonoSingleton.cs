@@ -13,8 +13,8 @@ namespace Analytics {
 
     public static T Instance {
       get {
-        // After any instance is destroyed, Instance returns null for the rest of the run, so
-        // callers must check for null.
+        // Once the application quits, Instance returns null for the rest of the run, so callers
+        // must check for null.
         if (MonoSingleton<T>.s_IsDestroyed) {
           return (T)null;
         }
@@ -36,12 +36,13 @@ namespace Analytics {
     #endregion
 
     protected virtual void OnDestroy() {
-      if (MonoSingleton<T>.s_Instance) {
-        // This destroys the cached component, which need not be the one being destroyed.
-        Destroy(MonoSingleton<T>.s_Instance);
+      // A duplicate going leaves the cached instance alone.
+      if (MonoSingleton<T>.s_Instance == this) {
+        MonoSingleton<T>.s_Instance = null;
       }
+    }
 
-      MonoSingleton<T>.s_Instance = null;
+    protected virtual void OnApplicationQuit() {
       MonoSingleton<T>.s_IsDestroyed = true;
     }
   }
