@@ -61,7 +61,7 @@ public class Helper
 	{
 		int hours = timeInSeconds / 3600;
 		if (hours == 0)
-			return "00:" + ToMinutesTime(timeInSeconds);
+			return "00:" + ((timeInSeconds < 600) ? "0" : "") + ToMinutesTime(timeInSeconds);
 
 		timeInSeconds -= (hours * 3600);
 		int min = timeInSeconds / 60;
@@ -128,12 +128,12 @@ public class Helper
 
 	private static Vector3 GetGlobalCenter(Transform transform, ref int count)
 	{
-		// Only leaves are counted, each adding its localPosition relative to its own parent.
-		// Intermediate transforms add nothing of their own.
+		// Only leaves are counted, each adding its world position. Intermediate transforms add
+		// nothing of their own.
 		if (transform.childCount <= 0)
 		{
 			++count;
-			return transform.localPosition;
+			return transform.position;
 		}
 		else
 		{

@@ -156,7 +156,7 @@ namespace Tests
 			var b = Part("B", g.transform, new Vector3(2, 3, 4), 1);
 			Assert.Equal(new Vector3(1, 2, 3), GetCenter(g));
 			Part("C", b.transform, new Vector3(2, 1, 0), 1);
-			Assert.Equal(new Vector3(1, 1, 1), GetGlobalCenter(g));
+			Assert.Equal(new Vector3(2, 2.5f, 3), GetGlobalCenter(g));
 
 			Assert.Equal("E,E,D,D,W,W,,", string.Concat(new[] { OSXEditor, WindowsEditor, OSXPlayer, WindowsPlayer, WP8Player, WSAPlayerARM, Android }.Select(p =>
 			{
@@ -168,8 +168,8 @@ namespace Tests
 		[Fact]
 		public void HelperRulesAsCommented()
 		{
-			Assert.Equal("2:05 62:05 0:59 1:02:05 01:02:05 0 100 66 67 100 1.234.567 -1.234 $1.500 -$1.500 1 -1 2 25 5 5", string.Join(" ", new object[] {
-					ToTime(125.9f), ToTime(3725), ToHoursTime(59), ToHoursTime(3725), ToHoursTimeIncludeZeros(3725), ToPercent(0, 0), ToPercent(7, 5), ToPercent(2, 3),
+			Assert.Equal("2:05 62:05 0:59 1:02:05 01:02:05 00:05:05 0 100 66 67 100 1.234.567 -1.234 $1.500 -$1.500 1 -1 2 25 5 5", string.Join(" ", new object[] {
+					ToTime(125.9f), ToTime(3725), ToHoursTime(59), ToHoursTime(3725), ToHoursTimeIncludeZeros(3725), ToHoursTimeIncludeZeros(305), ToPercent(0, 0), ToPercent(7, 5), ToPercent(2, 3),
 					ToPercent(2f, 3f), ToPercent(7f, 5f), ToNumber(1234567), ToNumber(-1234), ToCash(1500), ToCash(-1500), ToCoins(199), ToCoins(-199),
 					ToCoinsValCeil(101), RoundMultipleInt(27, 5), RoundMultipleIntNoZero(3, 5), RoundMultipleIntNoZero(-7, 5) }));
 		}
