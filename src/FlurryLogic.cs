@@ -82,7 +82,7 @@ public class FlurryLogic : MonoBehaviourSingleton<FlurryLogic> {
         string eventName = "BUY_VIP";
         Dictionary<string, string> parameters = new Dictionary<string, string> {
             {eventName + "_COUNT", inapsCount.ToString()},
-            {eventName + "_PROMO", IAPurchase.IAP_TYPE.IAP_VIPBUNDLE_PROMO_1.ToString()},
+            {eventName + "_PROMO", iapType.ToString()},
             {eventName + "_CARS_COUNT", carCount.ToString()},
             {eventName + "_MONEY", money.ToString()},
             {eventName + "_GOLD", gold.ToString()},
