@@ -300,6 +300,8 @@ public class CameraLogic: MonoBehaviourSingleton<CameraLogic>
 		if (isClampMove)
 		{
 			float ang = mainCamTransf.localEulerAngles.x;
+			// Just below the pivot the angle reads near 360, so it is taken as negative.
+			if (ang > 180f) ang -= 360f;
 
 			if (ang > maxAngleBody)
 			{
@@ -492,6 +494,9 @@ public class CameraLogic: MonoBehaviourSingleton<CameraLogic>
 		byte[] bin = shot.EncodeToPNG();
 		// Written under persistentDataPath, replacing any file with that name.
 		File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, bin);
+		renderTextCamera.targetTexture = null;
+		Destroy(rtexture);
+		Destroy(shot);
         
 		renderTextCamera.gameObject.SetActive(false);
         Debug.Log("CarSPRITE CREATED");
