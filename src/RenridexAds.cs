@@ -34,8 +34,10 @@ public class RenridexAds : ASingleton<RenridexAds> {
 		if (www.isDone && www.error == null)
 		{
 			downloadAd = true;
-			Image.sprite = Sprite.Create(www.texture, new Rect(0,0,www.texture.width,www.texture.height), new Vector2(0.5f,0.5f));
+			Texture2D texture = www.texture;
+			Image.sprite = Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2(0.5f,0.5f));
 		}	
+		www.Dispose();
 	}
 
 	IEnumerator loadConfig()
@@ -46,7 +48,8 @@ public class RenridexAds : ASingleton<RenridexAds> {
 		if (www.isDone && www.error == null)
 		{
 			// Config is comma-separated: flag "0"/"1", ad order, iOS link, Android link. Any other
-			// flag leaves IsReady unchanged, and a failed request keeps every default.
+			// flag leaves IsReady unchanged. A failed request keeps every default, and a config short
+			// of the links sets only the flag.
 			string[] data = www.text.Split(new char[]{','});
 			if (data[0].Equals("0"))
 			{
@@ -56,10 +59,14 @@ public class RenridexAds : ASingleton<RenridexAds> {
 			{
 				IsReady = true;
 			}
-			AdOrder = data[1];
-			linkIOS = data[2];
-			linkANDROID = data[3];
+			if (data.Length > 3)
+			{
+				AdOrder = data[1];
+				linkIOS = data[2];
+				linkANDROID = data[3];
+			}
 		}
+		www.Dispose();
 	}
 
 	public bool CanShow()
@@ -79,6 +86,7 @@ public class RenridexAds : ASingleton<RenridexAds> {
 
 	public void Click()
 	{
-		Application.OpenURL("https://promo.example/app");
+		string link = (Application.platform == RuntimePlatform.IPhonePlayer) ? linkIOS : linkANDROID;
+		Application.OpenURL(string.IsNullOrEmpty(link) ? "https://promo.example/app" : link);
 	}
 }

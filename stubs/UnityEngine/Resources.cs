@@ -41,7 +41,7 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<byte[]> download;
@@ -60,5 +60,10 @@ namespace UnityEngine
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public Texture2D texture { get { return Texture2D.FromPng(bytes); } }
+
+		public void Dispose()
+		{
+			download.Dispose();
+		}
 	}
 }
