@@ -10,7 +10,6 @@ using static UnityEngine.Screen;
 
 namespace Tests
 {
-	// Runs before any test builds the main scene, whose FlurryLogic a scene load destroys.
 	public class AnalyticsTests : SceneTest
 	{
 		// The registered FlurryLogic: made by Instance, DontDestroyOnLoad.
