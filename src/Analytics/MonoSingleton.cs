@@ -15,21 +15,21 @@ namespace Analytics {
       get {
         // Once the application quits, Instance returns null for the rest of the run, so callers
         // must check for null.
-        if (MonoSingleton<T>.s_IsDestroyed) {
-          return (T)null;
+        if (s_IsDestroyed) {
+          return null;
         }
 
         // Lookup order is the cached instance, then one found in the scene, then a new GameObject
         // that survives scene loads.
-        if (MonoSingleton<T>.s_Instance == null) {
-          MonoSingleton<T>.s_Instance = FindObjectOfType(typeof(T)) as T;
-          if (MonoSingleton<T>.s_Instance == null) {
+        if (s_Instance == null) {
+          s_Instance = FindObjectOfType(typeof(T)) as T;
+          if (s_Instance == null) {
             var singleton = new GameObject(typeof(T).Name);
             DontDestroyOnLoad(singleton);
-            MonoSingleton<T>.s_Instance = singleton.AddComponent(typeof(T)) as T;
+            s_Instance = singleton.AddComponent(typeof(T)) as T;
           }
         }
-        return MonoSingleton<T>.s_Instance;
+        return s_Instance;
       }
     }
     
@@ -37,13 +37,13 @@ namespace Analytics {
 
     protected virtual void OnDestroy() {
       // A duplicate going leaves the cached instance alone.
-      if (MonoSingleton<T>.s_Instance == this) {
-        MonoSingleton<T>.s_Instance = null;
+      if (s_Instance == this) {
+        s_Instance = null;
       }
     }
 
     protected virtual void OnApplicationQuit() {
-      MonoSingleton<T>.s_IsDestroyed = true;
+      s_IsDestroyed = true;
     }
   }
 }
