@@ -10,8 +10,8 @@ public class Helper
 	{
 		// Fractions are dropped before splitting, so 125.9 gives "2:05". Minutes are neither
 		// padded nor capped at an hour.
-		int min = (int)(timeInSeconds) / 60;
-		int sec = (int)(timeInSeconds) % 60;
+		int min = (int)timeInSeconds / 60;
+		int sec = (int)timeInSeconds % 60;
 		return min.ToString() + ":" + ((sec >= 10) ? sec.ToString() : "0" + sec.ToString());
 	}
 
@@ -110,20 +110,20 @@ public class Helper
 
 	public static Vector3 GetCenter(GameObject group)
 	{
-		Vector3 sum = new Vector3(0.0f, 0.0f, 0.0f);
+		Vector3 sum = Vector3.zero;
 
 		foreach (Transform children in group.transform)
 		{
 			sum += children.localPosition;
 		}
-		return sum / (float)group.transform.childCount;
+		return sum / group.transform.childCount;
 	}
 
 	public static Vector3 GetGlobalCenter(GameObject group)
 	{
 		int count = 0;
 		Vector3 sum = GetGlobalCenter(group.transform, ref count);
-		return sum / (float)count;
+		return sum / count;
 	}
 
 	private static Vector3 GetGlobalCenter(Transform transform, ref int count)
@@ -137,7 +137,7 @@ public class Helper
 		}
 		else
 		{
-			Vector3 sum = new Vector3(0.0f, 0.0f, 0.0f);
+			Vector3 sum = Vector3.zero;
 			foreach (Transform children in transform)
 			{
 				sum += GetGlobalCenter(children, ref count);

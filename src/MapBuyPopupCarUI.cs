@@ -142,7 +142,7 @@ public class MapBuyPopupCarUI : MonoBehaviour
 
 		tweenerAlpha.enabled = false;
 
-		gameObject.transform.localScale = new Vector3(1, 1, 1);
+		gameObject.transform.localScale = Vector3.one;
 		// Leaves the card at full scale but fully transparent.
 		tweenerAlpha.gameObject.GetComponent<UI2DSprite>().alpha = 0;
 	}
