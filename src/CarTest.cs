@@ -240,7 +240,6 @@ public class CarTest : MonoBehaviour
 
 		mCamera.RotateAround(mPivot.position, mPivot.up, deltaX * mRotationSpeed * angleScalar);
 
-		float angle = WrapAngle(mCamera.eulerAngles.x);
 		float nextAngle = mCamera.localEulerAngles.x - deltaY * mRotationSpeed;
 
 		mPivot.LookAt(mCamera);
