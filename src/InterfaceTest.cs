@@ -304,8 +304,8 @@ public class InterfaceTest : MonoBehaviour
 
 			if (go)
 			{
-				GameObject carGO = Instantiate(go, workshopContainer);
-				currenWorkshop = carGO;
+				GameObject workshopGO = Instantiate(go, workshopContainer);
+				currenWorkshop = workshopGO;
 
 				currenWorkshop.SetActive(true);
 			}

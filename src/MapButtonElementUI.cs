@@ -23,12 +23,12 @@ public class MapButtonElementUI : MonoBehaviour
 		{
 			dtTime = 0;
 
-			System.TimeSpan date = mapBarnLogic.EndTime - System.DateTime.Now;
+			System.TimeSpan timeLeft = mapBarnLogic.EndTime - System.DateTime.Now;
 
-			if (date.TotalSeconds > 0)
+			if (timeLeft.TotalSeconds > 0)
 			{
 				// Hours wrap at 24, so a countdown longer than a day shows only the remainder.
-				timeLabel.text = date.Hours.ToString("00") + ":" + date.Minutes.ToString("00") + ":" + date.Seconds.ToString("00");
+				timeLabel.text = timeLeft.Hours.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
 			}
 			else
 			{
