@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Analytics;
 using UnityEngine;
-using FlurryUnity = Analytics.Flurry;
 
 /// <summary>
 /// Singleton that starts the Flurry session once and sends game events. Every event parameter is a
@@ -175,7 +174,7 @@ public class FlurryLogic : MonoBehaviourSingleton<FlurryLogic> {
         }
 
         Debug.Log(eventName + dicKeysValues);
-        FlurryUnity.Instance.LogEvent(eventName, parameters);
+        Flurry.Instance.LogEvent(eventName, parameters);
     }
 
     /// <summary>
@@ -185,7 +184,7 @@ public class FlurryLogic : MonoBehaviourSingleton<FlurryLogic> {
     public void LogInAppPurchase(string productId, string productName, string productCount, string productPrice) {
         Debug.Log("InApp_Purchase " + productId + " " + productName + " " + productCount + " " + productPrice);
 
-        FlurryUnity.Instance.LogEvent("InApp_Purchase",
+        Flurry.Instance.LogEvent("InApp_Purchase",
             new Dictionary<string, string> {
                 {"IAP_ID", productId},
                 {"Type", productName},
